@@ -324,11 +324,6 @@ namespace UnityEngine
 			this.y = y;
 			this.z = z;
 		}
-
-		public override string ToString()
-		{
-			return string.Format("({0}, {1}, {2})", x, y, z);
-		}
 	}
 
 	public struct Quaternion
