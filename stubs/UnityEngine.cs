@@ -184,7 +184,7 @@ namespace UnityEngine
 			foreach (var due in routines.Where(r => r.frame <= Time.frame).ToList())
 				if (routines.Remove(due))
 					Resume(due.routine);
-			foreach (var behaviour in Behaviours())
+			foreach (var behaviour in Behaviours().Where(b => b.started))
 				behaviour.Call("Update");
 		}
 
