@@ -216,6 +216,7 @@ public virtual IEnumerator  processGameFinish (){
 
 public virtual void OnApplicationQuit()
 {
-	PlayerPrefs.SetInt("SavedLevel2",3);
+	if(currentPage == PAGE.WIN)
+		PlayerPrefs.SetInt("SavedLevel2",3);
 }	
 }

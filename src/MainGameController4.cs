@@ -265,6 +265,7 @@ public class MainGameController4 : MonoBehaviour
 	public virtual void OnApplicationQuit()
 	{
 		//save Level data
-		PlayerPrefs.SetInt("SavedLevel4", 5);
+		if(currentPage == PAGE.WIN)
+			PlayerPrefs.SetInt("SavedLevel4", 5);
 	}
 }

@@ -258,6 +258,7 @@ public class MainGameController5 : MonoBehaviour
 	public virtual void OnApplicationQuit()
 	{
 		//save Level data
-		PlayerPrefs.SetInt("SavedLevel5", 6);
+		if(currentPage == PAGE.WIN)
+			PlayerPrefs.SetInt("SavedLevel5", 6);
 	}
 }

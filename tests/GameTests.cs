@@ -110,20 +110,21 @@ public class RuleTests
 	}
 
 	[Theory]
-	[InlineData(2, 3)]
-	[InlineData(4, 5)]
-	[InlineData(5, 6)]
-	public void ARoundShortOfItsMissionShowsLoseAndSavesZeroUntilQuit(int level, int saved)
+	[InlineData(2)]
+	[InlineData(4)]
+	[InlineData(5)]
+	public void ARoundShortOfItsMissionShowsLoseAndSavesZeroEvenOnQuit(int level)
 	{
 		var controller = Scenes.Level(level, "5", "2", "1200");
 		Player.Play(1);
+		Application.Quit();
+		Assert.Equal(0, PlayerPrefs.GetInt("SavedLevel" + level));
 		SetStatic(controller, "totalMoneyMade", 1199);
 		Player.Play(4);
 		Assert.True(controller.Lose.activeSelf);
 		Assert.False(controller.Win.activeSelf);
-		Assert.Equal(0, PlayerPrefs.GetInt("SavedLevel" + level));
 		Application.Quit();
-		Assert.Equal(saved, PlayerPrefs.GetInt("SavedLevel" + level));
+		Assert.Equal(0, PlayerPrefs.GetInt("SavedLevel" + level));
 	}
 
 	[Theory]
