@@ -98,10 +98,9 @@ public virtual void  Awake (){
 	 *  ADD CUSTOMERS TO THE SCENE
 	 */
 	if (canCreateNewCustomer && !gameIsFinished) {
-		object obj = monitorAvailableSeats();
 		// monitorAvailableSeats returns the integer 0 when no seat is free, so anything else means
 		// freeSeatIndex was just rebuilt and holds at least one free seat index.
-		if (!Boo.Lang.Runtime.RuntimeServices.EqualityOperator(obj, 0)) {
+		if (!monitorAvailableSeats().Equals(0)) {
 			createCustomer((int)freeSeatIndex[UnityEngine.Random.Range(0,freeSeatIndex.length)]);
 		} else {
 			print("No free seat is available!");
