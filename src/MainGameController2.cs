@@ -120,7 +120,7 @@ public virtual void  Awake (){
 	GameObject customerGo = customers[UnityEngine.Random.Range(0,customers.Length)];
 	Vector3 seatPosition = seatPositions[_seatIndex];
 	availableSeatForCustomers[_seatIndex] = false;
-	GameObject customer = (GameObject)(UnityEngine.Object.Instantiate(customerGo,seatPosition,Quaternion.Euler(0,180,0)));
+	GameObject customer = (GameObject)Instantiate(customerGo,seatPosition,Quaternion.Euler(0,180,0));
 	(customer.GetComponent(typeof(CustomerController))as CustomerController).mySeat = _seatIndex;
 	
 }
@@ -137,15 +137,14 @@ public virtual IEnumerator  reactiveCustomerCreation (){
  *  Return Available Seats For The New Customer
  */
 public virtual object  monitorAvailableSeats (){
-	bool available = true;
 	freeSeatIndex = new UnityScript.Lang.Array();	
 	for(int i = 0; i < availableSeatForCustomers.Length; i++){
-		if(availableSeatForCustomers[i]==available){
+		if(availableSeatForCustomers[i]){
 			freeSeatIndex.Add(i);
 		}
 	}
 	// Returning 0 instead of an empty array is the "no seat" signal checked in Update.
-	return (((freeSeatIndex.length>0)? ((object)freeSeatIndex) : (0)));
+	return freeSeatIndex.length>0 ? freeSeatIndex : 0;
 }
 
 /*

@@ -99,8 +99,7 @@ public class MainGameController4 : MonoBehaviour
 		gameIsFinished = false;
 		delay = 12;
 		canCreateNewCustomer = false;
-		var tmpLength = availableSeatForCustomers.Length;
-		for(var  i = 0; i < tmpLength; i++)
+		for(var  i = 0; i < availableSeatForCustomers.Length; i++)
 			availableSeatForCustomers[i] = true;
 	}
 
@@ -174,12 +173,10 @@ public class MainGameController4 : MonoBehaviour
 	/// </summary>
 	public virtual object monitorAvailableSeats()
 	{
-		bool	tmpSeatIsAvailable = true;
 		freeSeatIndex = new Array();
-		var tmpLength = availableSeatForCustomers.Length;
-		for(var i = 0; i < tmpLength; i++)
+		for(var i = 0; i < availableSeatForCustomers.Length; i++)
 		{
-			if(availableSeatForCustomers[i] == tmpSeatIsAvailable)
+			if(availableSeatForCustomers[i])
 				freeSeatIndex.Add(i);
 
 		}

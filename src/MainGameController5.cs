@@ -97,8 +97,7 @@ public class MainGameController5 : MonoBehaviour
 		gameIsFinished = false;
 		delay = 12;
 		canCreateNewCustomer = false;
-		var tmpLength = availableSeatForCustomers.Length;
-		for(var  i = 0; i < tmpLength; i++)
+		for(var  i = 0; i < availableSeatForCustomers.Length; i++)
 			availableSeatForCustomers[i] = true;
 	}
 
@@ -172,12 +171,10 @@ public class MainGameController5 : MonoBehaviour
 	/// </summary>
 	public virtual object monitorAvailableSeats()
 	{
-		bool	tmpSeatIsAvailable = true;
 		freeSeatIndex = new Array();
-		var tmpLength = availableSeatForCustomers.Length;
-		for(var i = 0; i < tmpLength; i++)
+		for(var i = 0; i < availableSeatForCustomers.Length; i++)
 		{
-			if(availableSeatForCustomers[i] == tmpSeatIsAvailable)
+			if(availableSeatForCustomers[i])
 				freeSeatIndex.Add(i);
 
 		}
